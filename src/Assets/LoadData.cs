@@ -16,13 +16,13 @@ public class LoadData : MonoBehaviour {
     // This is used if the app is opened for the first time and there is no internet connection
     private string startDate="17/10/2016";
 
+    public string url = "http://www.belvotix.com/app/dailygrateful/data.json";
+
     void Update () {
 	}
 	IEnumerator Start () {
 
         elements = new List<DataElement>();
-
-        string url = "http://www.belvotix.com/app/dailygrateful/data.json";
 
 		WWW www = new WWW(url);
         
