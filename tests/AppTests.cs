@@ -90,6 +90,7 @@ public class AppTests
         Save("playerData.prog", "not json");
         Assert.Same(data.GetData()[0], data.GetDataToday());
 
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-GB");
         Save("playerData.prog", "{\"lineCount\":5,\"lastDayChecked\":20161017}");
         Assert.Contains(data.GetDataToday(), data.GetData());
     }

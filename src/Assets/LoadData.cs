@@ -14,7 +14,7 @@ public class LoadData : MonoBehaviour {
     private PlayerData playerData;
 
     // This is used if the app is opened for the first time and there is no internet connection
-    private string startDate="17/10/2016";
+    private string startDate="10/17/2016";
 
     public string url = "http://www.belvotix.com/app/dailygrateful/data.json";
 
@@ -140,7 +140,7 @@ public class LoadData : MonoBehaviour {
             return null;
         }
 
-        System.DateTime result = System.DateTime.Parse(startDate);
+        System.DateTime result = System.DateTime.Parse(startDate, System.Globalization.CultureInfo.InvariantCulture);
 
         // Get todays date
         System.DateTime now = DateTime.Now;
