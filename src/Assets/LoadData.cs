@@ -100,11 +100,11 @@ public class LoadData : MonoBehaviour {
 		{
 			
 			#pragma warning disable
-			string title = (string)jsonData["lines"][i]["title"];
-			string description = (string)jsonData["lines"][i]["description"];
-            string src = (string)jsonData["lines"][i]["src"];
-            string category = (string)jsonData["lines"][i]["category"];
-            string author = (string)jsonData["lines"][i]["author"];
+			string title = jsonData["lines"][i]["title"];
+			string description = jsonData["lines"][i]["description"];
+            string src = jsonData["lines"][i]["src"];
+            string category = jsonData["lines"][i]["category"];
+            string author = jsonData["lines"][i]["author"];
 
             int dateValue = jsonData["lines"][i]["date"].AsInt;
 			#pragma warning restore
