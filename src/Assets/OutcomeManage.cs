@@ -35,7 +35,7 @@ public class OutcomeManage : MonoBehaviour {
 		if (todaysData != null)
 		{
 			TextObjectDesc.text = todaysData.description;
-			string formattedCategory = todaysData.category.Substring(0, 1).ToUpper() + string.Empty + todaysData.category.Substring(1, todaysData.category.Length - 1);
+			string formattedCategory = todaysData.category.Substring(0, 1).ToUpper() + todaysData.category.Substring(1, todaysData.category.Length - 1);
 			TextObjectDetails.text = formattedCategory + ": " + todaysData.author;
 		}
 		else
